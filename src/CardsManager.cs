@@ -79,6 +79,7 @@ public class CardsManager : MonoBehaviour
             if (newCard.isBomb)
             {
                 currentBombCard = newCard;
+                IngameStats.Instance.OnBombCardDealt();
             }
 			newCard.name = "Card "+cardCount;
 			newCard.uniqueId = (int)cardCount;

@@ -203,7 +203,7 @@ public class SocialManager : MonoBehaviour {
         } else if(rank == AchievementRank.Silver) {
             achievementId = GPGSIds.achievement_connection__finisher_ii;
         } else if(rank == AchievementRank.Gold) {
-            achievementId = GPGSIds.achievement_connection__finisher_i;
+            achievementId = GPGSIds.achievement_connection__finisher_iii;
         }
 
         if(achievementId != null) {

@@ -1,0 +1,5 @@
+public enum AndroidVersion
+{
+	GooglePlay,
+	Amazon
+}

@@ -1,0 +1,10 @@
+public enum PanelType
+{
+	none,
+	CallbackHandler,
+	StartPanel,
+	GameOverPanel,
+	HelpPanel,
+	StatsPanel,
+	OptionsPanel
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: Time (frames of 1/30 s; the game caps the frame rate at 30).
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float deltaTime
+		{
+			get { return 1f / 30f; }
+		}
+
+		// Game time since Engine.Reset.
+		public static float time
+		{
+			get { return (float)Engine.time; }
+		}
+	}
+}
