@@ -44,6 +44,8 @@ public static class GameHost
 				break;
 			}
 		}
+		// What the first Start methods woke (the start panel's texts) starts too.
+		Engine.Step();
 	}
 
 	// Runs one command line; false for quit.
@@ -305,6 +307,13 @@ public static class GameHost
 			return false;
 		}
 
+		string cover = Cover(go);
+		if (cover != null)
+		{
+			Print(name + " is covered by " + cover + ": cannot be tapped");
+			return false;
+		}
+
 		Button button = go.GetComponent<Button>();
 		if (button != null)
 		{
@@ -340,6 +349,34 @@ public static class GameHost
 		}
 
 		Print(name + " has no button or toggle");
+		return false;
+	}
+
+	// As the UI's raycasts: a confirmation is modal, an open panel lies over the HUD.
+	static string Cover(GameObject go)
+	{
+		ConfirmationPanel confirmation = Object.FindObjectOfType<ConfirmationPanel>();
+		if (confirmation != null)
+		{
+			return IsBelow(go.transform, confirmation.transform) ? null : confirmation.name;
+		}
+		GridManager grid = GridManager.Instance;
+		if (Panel.currentPanel != null && grid != null && IsBelow(go.transform, grid.goHUD.transform))
+		{
+			return Panel.currentPanel.name;
+		}
+		return null;
+	}
+
+	static bool IsBelow(Transform t, Transform root)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t == root)
+			{
+				return true;
+			}
+		}
 		return false;
 	}
 
@@ -406,10 +443,16 @@ public static class GameHost
 		}
 		int n = grid.gridSize;
 		StringBuilder text = new StringBuilder();
-		text.AppendLine("board (row 0 on top; card: <id><colour>:<links>, * lit; [colour] frame point):");
+		text.AppendLine("board (card: <id><colour>:<links>, * lit; [colour] frame point):");
+		StringBuilder header = new StringBuilder("".PadRight(12));
+		for (int col = 0; col < n; col++)
+		{
+			header.Append(col.ToString().PadRight(9));
+		}
+		text.AppendLine(header.ToString().TrimEnd());
 		for (int row = -1; row <= n; row++)
 		{
-			StringBuilder cells = new StringBuilder();
+			StringBuilder cells = new StringBuilder((row >= 0 && row < n ? row.ToString() : "").PadRight(3));
 			for (int col = -1; col <= n; col++)
 			{
 				cells.Append(Cell(grid, n, col, row).PadRight(9));
@@ -438,7 +481,7 @@ public static class GameHost
 			text.AppendLine("message: " + MessageController.Instance.textMessage.text);
 		}
 		Button undo = grid.buttonUndo;
-		bool canUndo = undo.gameObject.activeInHierarchy && undo.enabled && undo.IsInteractable();
+		bool canUndo = undo.gameObject.activeInHierarchy && undo.enabled && undo.IsInteractable() && Cover(undo.gameObject) == null;
 		text.Append("undo: " + (canUndo ? "can be tapped" : "cannot be tapped"));
 		if (grid.isInputLocked)
 		{

@@ -93,6 +93,7 @@ public class ProfileManager {
 
 			// init
 			newCard.uniqueId = (int) ((long)cardData["uniqueId"]);
+			newCard.templateIndex = templateIndex;
 			newCard.isBomb = isBomb;
 			newCard.linkTop = (bool)cardData["linkTop"];
 			newCard.linkBottom = (bool)cardData["linkBottom"];

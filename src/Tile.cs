@@ -103,9 +103,11 @@ public class Tile : MonoBehaviour
 		gridManager.activeFrameConnectors.Add(card);
 		frameConnector = card;
 
+		// a new frame point can close a waiting line: a chain reaction
 		if(placedCard != null && IsLinkedToFrame(placedCard, card))
 		{
 			Link(placedCard, card);
+			gridManager.UpdateConnections();
 		}
 
 		return card;
