@@ -307,13 +307,6 @@ public static class GameHost
 			return false;
 		}
 
-		string cover = Cover(go);
-		if (cover != null)
-		{
-			Print(name + " is covered by " + cover + ": cannot be tapped");
-			return false;
-		}
-
 		Button button = go.GetComponent<Button>();
 		if (button != null)
 		{
@@ -349,34 +342,6 @@ public static class GameHost
 		}
 
 		Print(name + " has no button or toggle");
-		return false;
-	}
-
-	// As the UI's raycasts: a confirmation is modal, an open panel lies over the HUD.
-	static string Cover(GameObject go)
-	{
-		ConfirmationPanel confirmation = Object.FindObjectOfType<ConfirmationPanel>();
-		if (confirmation != null)
-		{
-			return IsBelow(go.transform, confirmation.transform) ? null : confirmation.name;
-		}
-		GridManager grid = GridManager.Instance;
-		if (Panel.currentPanel != null && grid != null && IsBelow(go.transform, grid.goHUD.transform))
-		{
-			return Panel.currentPanel.name;
-		}
-		return null;
-	}
-
-	static bool IsBelow(Transform t, Transform root)
-	{
-		for (; t != null; t = t.parent)
-		{
-			if (t == root)
-			{
-				return true;
-			}
-		}
 		return false;
 	}
 
@@ -481,7 +446,7 @@ public static class GameHost
 			text.AppendLine("message: " + MessageController.Instance.textMessage.text);
 		}
 		Button undo = grid.buttonUndo;
-		bool canUndo = undo.gameObject.activeInHierarchy && undo.enabled && undo.IsInteractable() && Cover(undo.gameObject) == null;
+		bool canUndo = undo.gameObject.activeInHierarchy && undo.enabled && undo.IsInteractable();
 		text.Append("undo: " + (canUndo ? "can be tapped" : "cannot be tapped"));
 		if (grid.isInputLocked)
 		{

@@ -6,17 +6,12 @@ namespace AppodealAds.Unity.Common
 {
 	public interface IInterstitialAdListener
 	{
-		void onInterstitialLoaded();
-		void onInterstitialFailedToLoad();
 		void onInterstitialShown();
 		void onInterstitialClosed();
-		void onInterstitialClicked();
 	}
 
 	public interface IVideoAdListener
 	{
-		void onVideoLoaded();
-		void onVideoFailedToLoad();
 		void onVideoShown();
 		void onVideoClosed();
 		void onVideoFinished();

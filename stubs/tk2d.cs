@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit (the sprite and text renderer): tk2dSprite and tk2dTextMesh keep what they
-// would draw (sprite, scale, colour, text) and draw nothing. Sprite names get ids from one stand-in
+// would draw (sprite, colour, text) and draw nothing. Sprite names get ids from one stand-in
 // collection, in the order they are first named. Their state lies in [SerializeField] fields, so
 // Instantiate copies it.
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ public class tk2dSprite : MonoBehaviour
 	static List<string> spriteNames = new List<string>();
 
 	[SerializeField] int _spriteId = -1;
-	[SerializeField] Vector3 _scale = Vector3.one;
 	[SerializeField] Color _color = Color.white;
 
 	// The collection's id of a sprite name (a new name gets the next id).
@@ -33,16 +32,9 @@ public class tk2dSprite : MonoBehaviour
 		return id >= 0 && id < spriteNames.Count ? spriteNames[id] : null;
 	}
 
-	// The name of the sprite shown; null when none was set.
-	public string CurrentSprite
-	{
-		get { return GetSpriteName(_spriteId); }
-	}
-
 	public int spriteId
 	{
 		get { return _spriteId; }
-		set { SetSprite(value); }
 	}
 
 	public void SetSprite(string spriteName)
@@ -63,10 +55,10 @@ public class tk2dSprite : MonoBehaviour
 		_spriteId = newSpriteId;
 	}
 
+	// Nothing reads the scale back: it is taken and ignored.
 	public Vector3 scale
 	{
-		get { return _scale; }
-		set { _scale = value; }
+		set { }
 	}
 
 	public Color color

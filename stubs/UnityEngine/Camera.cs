@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		[SerializeField] bool m_Orthographic;
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
@@ -21,10 +20,10 @@ namespace UnityEngine
 			}
 		}
 
+		// The projection is orthographic whatever is set.
 		public bool orthographic
 		{
-			get { return m_Orthographic; }
-			set { m_Orthographic = value; }
+			set { }
 		}
 
 		public float orthographicSize

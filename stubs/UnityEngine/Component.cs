@@ -29,7 +29,6 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return ownerObject.tag; }
-			set { ownerObject.tag = value; }
 		}
 
 		public T GetComponent<T>()
@@ -37,19 +36,9 @@ namespace UnityEngine
 			return ownerObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return ownerObject.GetComponent(type);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			return ownerObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			ownerObject.SendMessage(methodName);
 		}
 	}
 

@@ -27,23 +27,15 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32
+		Escape = 27
 	}
 
 	public enum DeviceOrientation
 	{
-		Unknown,
 		Portrait,
 		PortraitUpsideDown,
 		LandscapeLeft,
-		LandscapeRight,
-		FaceUp,
-		FaceDown
+		LandscapeRight
 	}
 
 	public static class Input

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with the inspector's persistent calls and runtime listeners).
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with the inspector's persistent calls).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -6,9 +6,6 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	// One call wired in the inspector: a method, by name, of a target object.
 	[Serializable]
 	public class PersistentCall
@@ -100,62 +97,22 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		// Runtime listeners: not serialized, so Instantiate does not copy them.
-		List<UnityAction> runtimeListeners;
-
 		protected override Type ArgumentType { get { return null; } }
-
-		public void AddListener(UnityAction call)
-		{
-			if (runtimeListeners == null)
-				runtimeListeners = new List<UnityAction>();
-			runtimeListeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			if (runtimeListeners != null)
-				runtimeListeners.RemoveAll(listener => listener.Equals(call));
-		}
 
 		public void Invoke()
 		{
 			InvokePersistentCalls(null);
-			if (runtimeListeners == null)
-				return;
-			foreach (UnityAction listener in runtimeListeners.ToArray())
-				listener();
 		}
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		// Runtime listeners: not serialized, so Instantiate does not copy them.
-		List<UnityAction<T0>> runtimeListeners;
-
 		protected override Type ArgumentType { get { return typeof(T0); } }
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			if (runtimeListeners == null)
-				runtimeListeners = new List<UnityAction<T0>>();
-			runtimeListeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			if (runtimeListeners != null)
-				runtimeListeners.RemoveAll(listener => listener.Equals(call));
-		}
 
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistentCalls(arg0);
-			if (runtimeListeners == null)
-				return;
-			foreach (UnityAction<T0> listener in runtimeListeners.ToArray())
-				listener(arg0);
 		}
 	}
 }

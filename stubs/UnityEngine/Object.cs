@@ -58,16 +58,6 @@ namespace UnityEngine
 			return instanceId;
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().FullName + ")";
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Clone(original);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Clone(original);

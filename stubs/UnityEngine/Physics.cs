@@ -31,7 +31,6 @@ namespace UnityEngine
 		public Vector3 center
 		{
 			get { return m_Center; }
-			set { m_Center = value; }
 		}
 
 		public Vector3 size
@@ -41,21 +40,17 @@ namespace UnityEngine
 		}
 	}
 
+	// The trigger physics needs only the component: its settings are taken and ignored.
 	public class Rigidbody : Component
 	{
-		[SerializeField] bool m_IsKinematic;
-		[SerializeField] bool m_UseGravity = true;
-
 		public bool isKinematic
 		{
-			get { return m_IsKinematic; }
-			set { m_IsKinematic = value; }
+			set { }
 		}
 
 		public bool useGravity
 		{
-			get { return m_UseGravity; }
-			set { m_UseGravity = value; }
+			set { }
 		}
 	}
 

@@ -6,15 +6,13 @@ using System.IO;
 namespace UnityEngine
 {
 	// Reads a file: URL at construction (a relative path against the program's folder), so it is done at once.
-	public class WWW : IDisposable
+	public class WWW
 	{
-		string m_Url;
 		string m_Text = "";
 		string m_Error;
 
 		public WWW(string url)
 		{
-			m_Url = url;
 			if (url != null && url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
 			{
 				string path = Uri.UnescapeDataString(url.Substring("file:".Length));
@@ -33,14 +31,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return m_Url; } }
 		public string text { get { return m_Text; } }
 		public string error { get { return m_Error; } }
 		public bool isDone { get { return true; } }
-
-		public void Dispose()
-		{
-		}
 	}
 
 	// A Java object seen through the bridge: calls are printed, nothing runs.
@@ -58,11 +51,6 @@ namespace UnityEngine
 			if (typeof(T) == typeof(AndroidJavaObject))
 				return (T)(object)new AndroidJavaObject(fieldName);
 			return default(T);
-		}
-
-		public void Call(string methodName, params object[] args)
-		{
-			Print(methodName, args);
 		}
 
 		public T Call<T>(string methodName, params object[] args)
@@ -92,9 +80,7 @@ namespace UnityEngine
 	}
 }
 
+// Only the namespace: SocialManager names it in a using directive.
 namespace UnityEngine.SocialPlatforms
 {
-	public interface ISocialPlatform
-	{
-	}
 }

@@ -7,11 +7,5 @@ namespace UnityEngine
 		{
 			get { return 1f / 30f; }
 		}
-
-		// Game time since Engine.Reset.
-		public static float time
-		{
-			get { return (float)Engine.time; }
-		}
 	}
 }

@@ -6,13 +6,6 @@ namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour
 	{
-		[SerializeField] protected Color m_Color = Color.white;
-
-		public virtual Color color
-		{
-			get { return m_Color; }
-			set { m_Color = value; }
-		}
 	}
 
 	public class Text : Graphic
@@ -58,7 +51,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return m_OnClick; }
-			set { m_OnClick = value; }
 		}
 	}
 
