@@ -18,33 +18,8 @@ public static class SWHelper
 	// JSON numbers come back as long or double
 	public static long SafeLongCast(object value)
 	{
-		if(value is long)
-			return (long)value;
-		if(value is int)
-			return (int)value;
 		if(value is double)
 			return (long)(double)value;
-		if(value is float)
-			return (long)(float)value;
-
-		string text = value as string;
-		if(text != null)
-		{
-			long number;
-			if(long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
-				return number;
-
-			double numberDouble;
-			if(double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out numberDouble))
-				return (long)numberDouble;
-
-			SWDebug.LogError("SafeLongCast: \"" + text + "\" is no number");
-			return 0;
-		}
-
-		if(value == null)
-			return 0;
-
 		return Convert.ToInt64(value, CultureInfo.InvariantCulture);
 	}
 
