@@ -131,16 +131,10 @@ namespace UnityEngine
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 
+			// Only game objects and their components are cloned here.
 			GameObject sourceRoot = original as GameObject;
-			if (sourceRoot == null && original is Component)
-				sourceRoot = ((Component)original).gameObject;
 			if (sourceRoot == null)
-			{
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+				sourceRoot = ((Component)original).gameObject;
 
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
