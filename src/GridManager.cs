@@ -612,7 +612,7 @@ public class GridManager : MonoBehaviour
 			   nextConnection.adjacentConnections.Count > 0)
 			{
 				// RECURSION loop continues
-				retVal = isLineActivated (nextConnection.adjacentConnections, nextConnection);
+				retVal = isLineActivated (nextConnection.adjacentConnections, nextConnection) || retVal;
 			}
 		}
 

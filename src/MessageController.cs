@@ -49,12 +49,12 @@ public class MessageController : MonoBehaviour {
 	
 	public static bool IsShowingMessage ()
 	{
-		return _instance.isShowing;
+		return Instance.isShowing;
 	}
 	
 	public static void AddMessage(string message)
 	{
-		_instance.listMessages.Add (message);
+		Instance.listMessages.Add (message);
 		// While a banner is showing, a new message just waits in the queue. The finished slide-out
 		// picks it up, so only one tween chain runs at a time.
 		if (!_instance.isShowing) {

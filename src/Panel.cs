@@ -58,9 +58,13 @@ public class Panel : MonoBehaviour
             Debug.LogWarning("PanelType shouldn't be none!");
         }
         // This subscribes in Start, not when the panel is enabled, so it happens once per
-        // instance; with no matching unsubscribe the handler stays registered while the panel is
-        // inactive.
+        // instance; the handler stays registered while the panel is inactive, until OnDestroy.
         DeviceOrientationChange.OnOrientationChange += OnDeviceOrientationChanged;
+    }
+
+    void OnDestroy()
+    {
+        DeviceOrientationChange.OnOrientationChange -= OnDeviceOrientationChanged;
     }
 
     /// <summary>

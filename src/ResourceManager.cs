@@ -44,6 +44,6 @@ public class ResourceManager : MonoBehaviour {
 
 
     public static float GetPoints(int lineLength) {
-        return Mathf.Pow(_instance.exponentLineLength, lineLength);
+        return Mathf.Pow(lineLength, _instance.exponentLineLength);
     }
 }

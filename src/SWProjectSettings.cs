@@ -25,6 +25,13 @@ public class SWProjectSettings : ScriptableObject {
 			    if (object.ReferenceEquals(instance, null))
 			    {
 				    instance = CreateInstance<SWProjectSettings>();
+#if UNITY_EDITOR
+#if !UNITY_WP8
+				    System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.dataPath, swSettingsPath));
+				    AssetDatabase.Refresh();
+				    AssetDatabase.CreateAsset(instance, "Assets/" + swSettingsPath + "/" + swSettingsAssetName + swSettingsAssetExtension);
+#endif
+#endif
                 }
 
             }
@@ -107,16 +114,27 @@ public class SWProjectSettings : ScriptableObject {
     {
         get {
 
+#if UNITY_IOS
+            return Instance._swmg_dataUrl_apple;
+#elif UNITY_WP8
+            return Instance._swmg_dataUrl_winphone;
+#else
             switch (androidVersion)  
             {
                 case AndroidVersion.GooglePlay: return Instance._swmg_dataUrl_google;
                 default:
                     return Instance._swmg_dataUrl_amazon;
             }
+#endif
         }
         set
         {
 
+#if UNITY_IOS
+            Instance._swmg_dataUrl_apple = value;
+#elif UNITY_WP8
+            Instance._swmg_dataUrl_winphone = value;
+#else
             switch (androidVersion)
             {
                 case AndroidVersion.GooglePlay:
@@ -126,6 +144,7 @@ public class SWProjectSettings : ScriptableObject {
                     Instance._swmg_dataUrl_amazon = value;
                     break;
             }
+#endif
             DirtyEditor();
         }
     }
@@ -182,6 +201,11 @@ public class SWProjectSettings : ScriptableObject {
     {
         get
         {
+#if UNITY_IOS
+            return SWProjectSettings.flurryApiKey_iOS;
+#elif UNITY_WP8
+            return SWProjectSettings.flurryApiKey_wp8;
+#else
             switch (androidVersion)
             {
                 case AndroidVersion.GooglePlay:
@@ -189,6 +213,7 @@ public class SWProjectSettings : ScriptableObject {
                 default:
                     return SWProjectSettings.flurryApiKey_AndroidAmazon;
             }
+#endif
         }
     }
 
@@ -323,6 +348,11 @@ public class SWProjectSettings : ScriptableObject {
     {
         get
         {
+#if UNITY_IOS
+            return SWProjectSettings.storeURL_iOS;
+#elif UNITY_WP8
+            return SWProjectSettings.storeURL_wp8;
+#else
             switch (androidVersion)
             {
                 case AndroidVersion.GooglePlay:
@@ -330,6 +360,7 @@ public class SWProjectSettings : ScriptableObject {
                 default:
                     return SWProjectSettings.storeURL_AndroidAmazon;
             }
+#endif
         }
     }
 
@@ -396,6 +427,11 @@ public class SWProjectSettings : ScriptableObject {
     {
         get
         {
+#if UNITY_IOS
+            return SWProjectSettings.moreGamesURL_Apple;
+#elif UNITY_WP8
+            return SWProjectSettings.moreGamesURL_WindowPhone;
+#else
             switch (androidVersion)
             {
                 case AndroidVersion.Amazon:
@@ -403,9 +439,15 @@ public class SWProjectSettings : ScriptableObject {
                 default:
                     return SWProjectSettings.moreGamesURL_Google;
             }
+#endif
         }
         set
         {
+#if UNITY_IOS
+            SWProjectSettings.moreGamesURL_Apple = value;
+#elif UNITY_WP8
+            SWProjectSettings.moreGamesURL_WindowPhone = value;
+#else
             switch (androidVersion)
             {
                 case AndroidVersion.Amazon:
@@ -415,6 +457,7 @@ public class SWProjectSettings : ScriptableObject {
                     SWProjectSettings.moreGamesURL_Google = value;
                     break;
             }
+#endif
         }
     }
 
@@ -470,11 +513,19 @@ public class SWProjectSettings : ScriptableObject {
     {
         get {
 
+#if UNITY_IOS
+            return Instance._appodeal_appKeyIOS;
+#else
             return Instance._appodeal_appKey;
+#endif
         }
         set
         {
+#if UNITY_IOS
+            Instance._appodeal_appKeyIOS = value;
+#else
             Instance._appodeal_appKey = value;
+#endif
             DirtyEditor();
         }
     }

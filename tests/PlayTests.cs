@@ -80,7 +80,7 @@ public class PlayTests : GameTest
 		Boot();
 		Do("tap ButtonStartGame");
 		PlaceCornerLine();
-		Assert.Equal(37, Grid.score);
+		Assert.Equal(55, Grid.score);
 		Assert.True(Grid.isInputLocked);
 		Assert.False(Grid.buttonUndo.enabled || Grid.buttonPause.interactable);
 		Card held = Hand(0);
@@ -88,14 +88,14 @@ public class PlayTests : GameTest
 		Assert.True(InHand(held));
 		Assert.Equal("Longest red line", Text("TextMessage"));
 		Assert.Equal(5, ProfileManager.Stats.LongestRedLine);
-		Assert.Equal(37, ProfileManager.Stats.HighscoreSingleLine);
+		Assert.Equal(55, ProfileManager.Stats.HighscoreSingleLine);
 		Do("wait 1.5");
 		Assert.Equal(3, Removing());
 		Assert.Equal("0", Text("Score"));
 		Do("wait 3.5");
 		Assert.Equal(0, Removing());
-		Assert.Equal("+ 37", Object.FindObjectOfType<FloatingText>().text);
-		Assert.Equal("37", Text("Score"));
+		Assert.Equal("+ 55", Object.FindObjectOfType<FloatingText>().text);
+		Assert.Equal("55", Text("Score"));
 		Assert.Equal("Best score for a single line", Text("TextMessage"));
 		Assert.True(Grid.isInputLocked);
 		Do("wait 4");
@@ -179,6 +179,21 @@ public class PlayTests : GameTest
 		Assert.Contains("ButtonUndo cannot be tapped now", Out());
 	}
 
+	[Fact]
+	public void UndoKeepsALineLitThatStillReachesAFramePoint()
+	{
+		Boot();
+		Do("tap ButtonStartGame");
+		Frames(0, 2, 1);
+		// c links a (to the frame point), then b, a dead end, then the undone card.
+		Card a = Place(0, 1, "LR", 0, 2);
+		Card c = Place(0, 1, "LBR", 1, 2);
+		Card b = Place(0, 1, "T", 1, 3);
+		Place(0, 1, "L", 2, 2);
+		Do("tap ButtonUndo");
+		Assert.True(a.isActiveConnection && c.isActiveConnection && b.isActiveConnection);
+	}
+
 	[Theory]
 	[InlineData(1, true, true)]
 	[InlineData(2, true, false)]
@@ -196,13 +211,13 @@ public class PlayTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("11111", 37, "red")]
-	[InlineData("22222", 37, "blue")]
-	[InlineData("33333", 37, "green")]
-	[InlineData("12121", 15, "red-blue")]
-	[InlineData("31313", 15, "red-green")]
-	[InlineData("23232", 15, "green-blue")]
-	[InlineData("12311", 7, "multicolored")]
+	[InlineData("11111", 55, "red")]
+	[InlineData("22222", 55, "blue")]
+	[InlineData("33333", 55, "green")]
+	[InlineData("12121", 22, "red-blue")]
+	[InlineData("31313", 22, "red-green")]
+	[InlineData("23232", 22, "green-blue")]
+	[InlineData("12311", 11, "multicolored")]
 	public void LineScoreAndRecordGoByItsColours(string colours, long score, string record)
 	{
 		Boot();

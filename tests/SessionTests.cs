@@ -69,14 +69,14 @@ public class SessionTests : GameTest
 		string output = Out();
 		Assert.DoesNotContain("Ads: video", output);
 		Assert.Equal("GameOverPanel", OpenPanel());
-		Assert.Equal("37", Text("textScore"));
+		Assert.Equal("55", Text("textScore"));
 		Assert.NotNull(GameObject.Find("NewHighscore"));
-		Assert.Equal(37, ProfileManager.Stats.Highscore);
-		Assert.Contains("Play Games: score 37 reported to " + GPGSIds.leaderboard_highscore, output);
+		Assert.Equal(55, ProfileManager.Stats.Highscore);
+		Assert.Contains("Play Games: score 55 reported to " + GPGSIds.leaderboard_highscore, output);
 		Do("wait 0.2", "tap ButtonLeaderboards");
 		output = Out();
 		Assert.Contains("Ads: video shown", output);
-		Assert.Contains("leaderboard " + GPGSIds.leaderboard_highscore + ": best 37", output);
+		Assert.Contains("leaderboard " + GPGSIds.leaderboard_highscore + ": best 55", output);
 	}
 
 	[Fact]
@@ -95,7 +95,7 @@ public class SessionTests : GameTest
 			Boot();
 			Assert.Equal(before, Board());
 		}
-		Assert.Contains("score: 37", before);
+		Assert.Contains("score: 55", before);
 		Assert.True(TileAt(1, 2).placedCard.adjacentConnections.Contains(TileAt(2, 2).placedCard));
 		Assert.Equal("Continue", Text("TextStartGame"));
 	}
@@ -107,7 +107,7 @@ public class SessionTests : GameTest
 		Do("tap ButtonStartGame");
 		PlaceCornerLine();
 		Do("wait 10", "tap ButtonPause", "tap ButtonRestart");
-		Assert.Equal("37", Text("Score"));
+		Assert.Equal("55", Text("Score"));
 		Do("tap ButtonConfirm");
 		AssertNewBoard();
 		Assert.Equal(0, Grid.score);
@@ -217,7 +217,7 @@ public class SessionTests : GameTest
 		Assert.NotNull(GameObject.Find("HelpTile 4"));
 		Assert.Null(GameObject.Find("HelpScore"));
 		Do("wait 1");
-		Assert.Equal("+ 25", Text("HelpScore"));
+		Assert.Equal("+ 40", Text("HelpScore"));
 	}
 
 	[Fact]
@@ -288,7 +288,7 @@ public class SessionTests : GameTest
 		Put("BR", 0, 0);
 		Put("LT", 1, 0);
 		Do("wait 10");
-		Assert.Equal("37", Text("Score"));
+		Assert.Equal("55", Text("Score"));
 		Do("drag " + CardsManager.Instance.currentBombCard.name + " 3 3");
 		Assert.Null(TileAt(3, 3).placedCard);
 		Assert.Null(CardsManager.Instance.currentBombCard);
