@@ -75,14 +75,14 @@ public class CardsManager : MonoBehaviour
 
 		while (curCards < numCards) {
 			Card gObj = GetRandomCard();
-			Card newCard = (Card)Instantiate(gObj);
+			Card newCard = Instantiate(gObj);
             if (newCard.isBomb)
             {
                 currentBombCard = newCard;
                 IngameStats.Instance.OnBombCardDealt();
             }
 			newCard.name = "Card "+cardCount;
-			newCard.uniqueId = (int)cardCount;
+			newCard.uniqueId = cardCount;
             newCard.handNumber = currentHandNumber;
 			cardCount++;
 			newCard.transform.parent = transform;

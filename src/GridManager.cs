@@ -289,7 +289,7 @@ public class GridManager : MonoBehaviour
 
 			for(int x=0 ; x<gridSize ; ++x)
 			{
-				Tile t = (Tile)Instantiate(this.templateTile);
+				Tile t = Instantiate(this.templateTile);
 
 				// Row-major with row 0 at the top; GetTileAtPosition uses the same index.
 				this.tileGrid[y*gridSize + x] = t;
@@ -400,7 +400,7 @@ public class GridManager : MonoBehaviour
 		foreach(Card frameCardEntry in this.frameTopConnectors)
 		{
 			if(frameCardEntry.cardType == type)
-				return (Card)Instantiate(frameCardEntry);
+				return Instantiate(frameCardEntry);
 		}
 		
 		return null;
@@ -411,7 +411,7 @@ public class GridManager : MonoBehaviour
 		foreach(Card frameCardEntry in this.frameBottomConnectors)
 		{
 			if(frameCardEntry.cardType == type)
-				return (Card)Instantiate(frameCardEntry);
+				return Instantiate(frameCardEntry);
 		}
 		
 		return null;
@@ -422,7 +422,7 @@ public class GridManager : MonoBehaviour
 		foreach(Card frameCardEntry in frameLeftConnectors)
 		{
 			if(frameCardEntry.cardType == type)
-				return (Card)Instantiate(frameCardEntry);
+				return Instantiate(frameCardEntry);
 		}
 		
 		return null;
@@ -433,7 +433,7 @@ public class GridManager : MonoBehaviour
 		foreach(Card frameCardEntry in frameRightConnectors)
 		{
 			if(frameCardEntry.cardType == type)
-				return (Card)Instantiate(frameCardEntry);
+				return Instantiate(frameCardEntry);
 		}
 		
 		return null;
@@ -820,7 +820,7 @@ public class GridManager : MonoBehaviour
 
 	private void ShowFloatingText(string text, Vector3 pos, float delay=0.0f, System.Action onComplete = null, int lineNumber = 0)
 	{
-		FloatingText ft = (FloatingText)Instantiate(this.templateFloatingText);
+		FloatingText ft = Instantiate(this.templateFloatingText);
 		ft.transform.parent = this.transform;
 		// With no delay, onComplete runs synchronously before returning.
 		if(delay == 0.0f)

@@ -27,11 +27,11 @@ public class ResourceManager : MonoBehaviour {
     }
 
 	public static ConfirmationPanel InstantiateConfirmationPanelRestart() {
-        return (ConfirmationPanel) Instantiate(_instance.confirmationPanelRestart);
+        return Instantiate(_instance.confirmationPanelRestart);
     }
 
     public static ConfirmationPanel InstantiateConfirmationPanelLeaveGame() {
-        return (ConfirmationPanel) Instantiate(_instance.confirmationPanelLeaveGame);
+        return Instantiate(_instance.confirmationPanelLeaveGame);
     }
 
 
