@@ -92,18 +92,18 @@ public class Card : MonoBehaviour
 			rb.useGravity = false;
 
 		}
-		BoxCollider collider1 = GetComponent<BoxCollider>();
+		BoxCollider rootCollider = GetComponent<BoxCollider>();
 		BoxCollider[] colliders = GetComponentsInChildren<BoxCollider>();
 		// Keeps only the root BoxCollider so that child colliders do not produce extra trigger or
 		// pick events.
 		foreach(BoxCollider c in colliders)
 		{
-			if(c != collider1)
+			if(c != rootCollider)
 			{
 				Destroy(c);
 			}
 		}
-		boxCollider = collider1;
+		boxCollider = rootCollider;
 	}
 
 	void OnDestroy()
@@ -221,8 +221,8 @@ public class Card : MonoBehaviour
 		}
 	}
 
-	private static EasyTouch.DragEnd2FingersHandler md;
-	private static EasyTouch.TouchCancelHandler me;
+	private static EasyTouch.DragEnd2FingersHandler dragEnd2FingersHandler;
+	private static EasyTouch.TouchCancelHandler cancelHandler;
 
 	private void OnCancel2Fingers(Gesture gesture)
 	{

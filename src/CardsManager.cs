@@ -74,8 +74,8 @@ public class CardsManager : MonoBehaviour
         }
 
 		while (curCards < numCards) {
-			Card gObj = GetRandomCard();
-			Card newCard = Instantiate(gObj);
+			Card templateCard = GetRandomCard();
+			Card newCard = Instantiate(templateCard);
             if (newCard.isBomb)
             {
                 currentBombCard = newCard;

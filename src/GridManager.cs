@@ -345,9 +345,9 @@ public class GridManager : MonoBehaviour
 		// Integer Range excludes the upper bound, so the type is 1 to 3.
 		int type = Random.Range(1,4);
 		// With no free frame tile, Random.Range(0, 0) returns 0 and free[0] throws.
-		int randomIndex2 = Random.Range(0, free.Count);
+		int randomIndex = Random.Range(0, free.Count);
 
-		Tile t = (Tile)free[randomIndex2];
+		Tile t = (Tile)free[randomIndex];
 		
 		// Example with the defaults after removing 4 cards (4.8): the first new connector shows at
 		// 5.0 and the clock moves to 6.2. The second shows at 6.4, and the clock moves to 7.6.
