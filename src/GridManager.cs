@@ -279,13 +279,9 @@ public class GridManager : MonoBehaviour
 		float currentScreenPosY = borderOffset;
 		float currentScreenPosX = initialScreenPosX;
 
-		int tileColor1 = 0;
-
 		for(int y=0 ; y<gridSize ; ++y)
 		{
 			currentScreenPosX = initialScreenPosX;
-
-			int tileColor2 = tileColor1;
 
 			for(int x=0 ; x<gridSize ; ++x)
 			{
@@ -301,11 +297,7 @@ public class GridManager : MonoBehaviour
 				t.transform.localPosition = new Vector3(currentScreenPosX, currentScreenPosY, 0.0f);
 
 				currentScreenPosX += tileScale;
-
-				tileColor2 = tileColor2 == 0 ? 1 : 0;
 			}
-			
-			tileColor1 = tileColor1 == 0 ? 1 : 0;
 
 			currentScreenPosY -= tileScale;
 		}
